@@ -1,0 +1,108 @@
+using System.Xml;
+using System.Xml.XPath;
+using System.Xml.Xsl;
+
+
+
+using SelsaRo.AIF.MOM.Common;
+using SelsaRo.AIF.MOM.Common.Error;
+
+
+namespace SelsaRo.AIF.MOM.MOMProtocol
+{
+    /// <summary>
+    /// COMForOldAPI 的公共配置与日志。
+    /// </summary>
+    public class COMForOldAPICommon
+    {
+        private static object commonLock = new object();
+
+        private static readonly string __sCfgPath =
+            RegistryHelper.MOMInstallDir + "\\UFMOMCF\\MOMTrans\\MOMStandardProtocols\\MOMStandardProtocols.xml";
+
+        private static string __sAppID = "MSCOMProtocol";
+        private static XmlDocument __cfgDom = null;
+        private static LogService __log = null;
+        private static FilePathFormatter _filePathFormatter = null;
+
+        public COMForOldAPICommon()
+        {
+        }
+
+        #region
+        // 设置DbConnectionString
+        public static string U8MetaDBConnectionString
+        {
+            set
+            {
+                Common.U8MetaDBConnectionString = value;
+            }
+        }
+
+        #endregion
+
+        #region
+        public static XmlDocument ConfigDOM
+        {
+            get
+            {
+                if (__cfgDom == null)
+                {
+                    string sCfgPath = __sCfgPath;
+                    lock (commonLock)
+                    {
+                        try
+                        {
+                            __cfgDom = new System.Xml.XmlDocument();
+                            __cfgDom.Load(sCfgPath);
+                        }
+                        catch { }
+                    }
+                }
+                return __cfgDom;
+            }
+        }
+
+        public static LogService Log
+        {
+            get
+            {
+                if (__log == null)
+                {
+                    lock (commonLock)
+                    {
+                        string sCfgPath = __sCfgPath;
+                        __log = new LogService(sCfgPath, __sAppID);
+                    }
+                }
+                return __log;
+            }
+        }
+
+        /// <summary>
+        /// 获取文件路径格式化器
+        /// </summary>
+        public static FilePathFormatter FilePathFormatter
+        {
+            get
+            {
+                if (_filePathFormatter == null)
+                {
+                    lock (commonLock)
+                    {
+                        if (ConfigDOM != null)
+                        {
+                            MacroVariantManager _momPathManager = new
+                               MacroVariantManager(ConfigDOM.DocumentElement.SelectSingleNode(
+                                                                "macro-variants"));
+                            _filePathFormatter = new FilePathFormatter(_momPathManager);
+                        }
+                    }
+                }
+                return _filePathFormatter;
+            }
+        }
+
+        #endregion
+    }
+}
