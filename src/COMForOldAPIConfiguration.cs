@@ -355,6 +355,7 @@ namespace SelsaRo.AIF.MOM.MOMProtocol
                     MessageBox.Show("DLL路径不能为空");
                     return;
                 }
+                string sOldESBSDL = this.ESBSDL;
                 try
                 {
                     Interop.TLI.MemberInfo info4 = null;
@@ -422,8 +423,8 @@ namespace SelsaRo.AIF.MOM.MOMProtocol
                         else
                         {
                             // No catch here: a conversion failure on an ordinary parameter or on
-                            // the return type reaches the outer catch, and ESBSDL is left holding
-                            // a partial string.
+                            // the return type reaches the outer catch, which restores the
+                            // description that stood before generation.
                             string str6 = ComTypeConvertUtility.GetManagedParameter(this.TypeLibName, info8.VarTypeInfo, ref str4);
                             this.ESBSDL = this.ESBSDL + "<parameter index=\"" + num.ToString() + "\" name=\"" + info8.Name + "\" type=\"" + str6 + "\" direction=\"" + str3 + "\" optional=\"" + str9 + "\" byRef=\"false\" uapMetaType=\"\" uapMetaID=\"\" isBoHead=\"false\" isBoBody=\"false\" />";
                         }
@@ -437,6 +438,7 @@ namespace SelsaRo.AIF.MOM.MOMProtocol
                 }
                 catch (Exception exception)
                 {
+                    this.ESBSDL = sOldESBSDL;
                     MessageBox.Show(exception.Message);
                 }
             }
