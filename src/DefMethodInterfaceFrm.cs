@@ -13,7 +13,7 @@ namespace SelsaRo.AIF.MOM.MOMProtocol
     {
         public bool IsAppend;
         /// <summary>
-        /// Set by the caller when the method belongs to a VB component.
+        /// Set by the caller; the editor does not depend on it.
         /// </summary>
         public bool IsVB;
         public bool Succeeded;
