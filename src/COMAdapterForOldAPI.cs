@@ -271,7 +271,7 @@ namespace SelsaRo.AIF.MOM.MOMProtocol
                     foreach (object o in InAndOutParams)
                     {
                         RPCParameter rpcparam = o as RPCParameter;
-                        modifier[rpcparam.Index] = true;
+                        modifier[sortedparameters.IndexOfKey(rpcparam.Index)] = true;
                     }
                     parammodifiers = new ParameterModifier[] { modifier };
                 }
@@ -301,6 +301,11 @@ namespace SelsaRo.AIF.MOM.MOMProtocol
                 }
                 catch (Exception ex)
                 {
+                    if (oResObject != null)
+                    {
+                        Marshal.ReleaseComObject(oResObject);
+                        oResObject = null;
+                    }
                     string exMsg = ConstructRPCResponseError(sMethodName, String.Format("调用\"{0}\"对象的方法\"{1}\"失败",sProgID,sMethodName), ex);
                     COMForOldAPICommon.Log.WriteDebug(exMsg);
                     return exMsg;
@@ -315,7 +320,7 @@ namespace SelsaRo.AIF.MOM.MOMProtocol
                     foreach (object o in InAndOutParams)
                     {
                         RPCParameter rpcparam = o as RPCParameter;
-                        sRpcReq += rpcparam.ConstructureResponse(paramsArray[rpcparam.Index]);
+                        sRpcReq += rpcparam.ConstructureResponse(paramsArray[sortedparameters.IndexOfKey(rpcparam.Index)]);
                     }
                 }
                 if (bChangedRetVal)
@@ -593,22 +598,22 @@ namespace SelsaRo.AIF.MOM.MOMProtocol
                                     "<momEndPointProtocol name=\"COMForOldApi\">" +
                                     "<runtimeParameters>";
 
-                sProtocolParam += "<param name=\"DLLFilePath\" value=\"" + cfgFrm.AssemblyPath
+                sProtocolParam += "<param name=\"DLLFilePath\" value=\"" + XMLUtility.XmlFormat(cfgFrm.AssemblyPath)
                                 + "\" description=\"\" display=\"true\" />";
 
-                sProtocolParam += "<param name=\"ProgID\" value=\"" + cfgFrm.sProgID
+                sProtocolParam += "<param name=\"ProgID\" value=\"" + XMLUtility.XmlFormat(cfgFrm.sProgID)
                                 + "\" description=\"\" display=\"true\" />";
 
                 sProtocolParam += "<param name=\"Server\" value=\".\" description=\"\" display=\"false\" />";
 
-                sProtocolParam += "<param name=\"ClassName\" value=\"" + cfgFrm.ClassName
+                sProtocolParam += "<param name=\"ClassName\" value=\"" + XMLUtility.XmlFormat(cfgFrm.ClassName)
                                 + "\" description=\"\" display=\"true\" />";
 
-                sProtocolParam += "<param name=\"MethodName\" value=\"" + cfgFrm.MethodName
+                sProtocolParam += "<param name=\"MethodName\" value=\"" + XMLUtility.XmlFormat(cfgFrm.MethodName)
                                 + "\" description=\"\" display=\"true\" />";
 
                 //2006.1.3
-                sProtocolParam += "<param name=\"AdapterProgID\" value=\"" + cfgFrm.sAdapterProgID
+                sProtocolParam += "<param name=\"AdapterProgID\" value=\"" + XMLUtility.XmlFormat(cfgFrm.sAdapterProgID)
                     + "\" description=\"\" display=\"true\" />";
 
                 //2006.4.19

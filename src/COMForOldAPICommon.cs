@@ -51,10 +51,12 @@ namespace SelsaRo.AIF.MOM.MOMProtocol
                     string sCfgPath = __sCfgPath;
                     lock (commonLock)
                     {
+                        // 加载成功才保存：其他线程不会取到未加载的文档，文件缺失或无效时返回null，下次再加载
                         try
                         {
-                            __cfgDom = new System.Xml.XmlDocument();
-                            __cfgDom.Load(sCfgPath);
+                            XmlDocument cfgDom = new System.Xml.XmlDocument();
+                            cfgDom.Load(sCfgPath);
+                            __cfgDom = cfgDom;
                         }
                         catch { }
                     }

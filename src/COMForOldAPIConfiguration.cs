@@ -128,11 +128,16 @@ namespace SelsaRo.AIF.MOM.MOMProtocol
 
         private void button1_Click(object sender, EventArgs e)
         {
+            // Like OK, view needs an interface that has been generated or edited.
+            if ((this.ESBSDL == null) || (this.ESBSDL.Length == 0))
+            {
+                MessageBox.Show("接口定义不完整.");
+                return;
+            }
             MsgSchemaViewFrm frm = new MsgSchemaViewFrm();
             frm.sCaption = this.sProgID;
             XmlDocument document = new XmlDocument();
-            // Needs ESBSDL to hold well-formed XML. LoadXml throws on an empty or malformed
-            // string.
+            // Needs ESBSDL to hold well-formed XML. LoadXml throws on a malformed string.
             document.LoadXml(this.ESBSDL);
             string str = " <?xml version=\"1.0\" encoding=\"utf-8\" ?>\r\n";
             Common.FormatXmlString(document.DocumentElement, ref str, "");
@@ -163,10 +168,13 @@ namespace SelsaRo.AIF.MOM.MOMProtocol
                     this.MethodName = this.cmbMethod.Text;
                     this.sAdapterProgID = this.txtAdapterProgID.Text.Trim();
                     // The method name can be typed after the XML was generated or edited. This
-                    // rewrites the operation name in the XML so that it matches MethodName.
-                    this.ModifyMethodName();
-                    this.bSucceed = true;
-                    base.Close();
+                    // rewrites the operation name in the XML so that it matches MethodName. XML
+                    // that cannot be read keeps the dialog open.
+                    if (this.ModifyMethodName())
+                    {
+                        this.bSucceed = true;
+                        base.Close();
+                    }
                 }
             }
             else
@@ -359,10 +367,10 @@ namespace SelsaRo.AIF.MOM.MOMProtocol
                 try
                 {
                     Interop.TLI.MemberInfo info4 = null;
-                    // A filled method list means the user picked from the drop-down. An empty list
-                    // means the name was only typed or restored, so it is matched by name against
-                    // the default interface, with the same exclusions used for the list.
-                    if (this.cmbMethod.Items.Count > 0)
+                    // A selected item means the user picked from the drop-down. Otherwise the name
+                    // was typed or restored, so it is matched by name against the default
+                    // interface, with the same exclusions used for the list.
+                    if (this.cmbMethod.SelectedItem != null)
                     {
                         ComMethodInfo selectedItem = this.cmbMethod.SelectedItem as ComMethodInfo;
                         info4 = selectedItem.MemberInfo;
@@ -674,7 +682,7 @@ namespace SelsaRo.AIF.MOM.MOMProtocol
             base.ResumeLayout(false);
         }
 
-        private void ModifyMethodName()
+        private bool ModifyMethodName()
         {
             if ((this.ESBSDL != null) && (this.ESBSDL.Length > 0))
             {
@@ -694,8 +702,10 @@ namespace SelsaRo.AIF.MOM.MOMProtocol
                 catch (Exception exception)
                 {
                     MessageBox.Show(exception.Message);
+                    return false;
                 }
             }
+            return true;
         }
 
         private void txtAdaCtxEdit_Click(object sender, EventArgs e)

@@ -1,6 +1,9 @@
 using System;
 using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
 using System.Xml;
+using SelsaRo.AIF.MOM.Common;
 using SelsaRo.AIF.MOM.MOMProtocol;
 using Xunit;
 
@@ -46,6 +49,20 @@ namespace SelsaRo.AIF.MOM.Tests
             Assert.Equal(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Tests.dll"), Path.GetFullPath(sPath.Replace('\\', '/')));
             Assert.Equal("/tmp/a.dll", COMForOldAPICommon.FilePathFormatter.GetFilePath("/tmp/a.dll"));
             Assert.Equal("", COMForOldAPICommon.FilePathFormatter.GetFilePath(""));
+
+            // A configuration file that is missing on first use is read once it is back.
+            string sCfg = Path.Combine(RegistryHelper.MOMInstallDir, "UFMOMCF/MOMTrans/MOMStandardProtocols/MOMStandardProtocols.xml");
+            typeof(COMForOldAPICommon).GetField("__cfgDom", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            File.Move(sCfg, sCfg + ".bak");
+            try
+            {
+                Assert.Null(COMForOldAPICommon.ConfigDOM);
+            }
+            finally
+            {
+                File.Move(sCfg + ".bak", sCfg);
+            }
+            Assert.Equal("MOMStandardProtocols", COMForOldAPICommon.ConfigDOM.DocumentElement.Name);
         }
 
         [Fact]
@@ -53,11 +70,15 @@ namespace SelsaRo.AIF.MOM.Tests
         {
             COMAdapterForOldAPI adapter = new COMAdapterForOldAPI();
             string sParams = Dialogs.Run(adapter.Configure,
+                f => Dialogs.Click(f, "button1"),
+                Dialogs.Message("接口定义不完整."),
                 f => Dialogs.Set(f, "txtAsmPath", Dll),
                 f => Dialogs.Set(f, "cmbClass", "Calc"),
-                f => Dialogs.Set(f, "cmbMethod", "Add"),
+                f => ((ComboBox)f.Controls.Find("cmbMethod", true)[0]).DroppedDown = true,
+                f => Dialogs.Set(f, "cmbMethod", "Add "),
                 f => Dialogs.Click(f, "butAutoGenerate"),
                 Dialogs.Message("自动生成成功."),
+                f => Dialogs.Set(f, "cmbMethod", "Add"),
                 f => Dialogs.Set(f, "txtAdapterProgID", "MathLib.Adapter"),
                 f => Dialogs.Click(f, "butOk"));
 

@@ -1,12 +1,25 @@
+using System;
 using System.IO;
 using System.Xml;
 using SelsaRo.AIF.MOM.Common;
 using SelsaRo.AIF.MOM.Common.MessageObjectModel;
 using SelsaRo.AIF.MOM.MOMProtocol;
+using UFIDA.U8.MomServiceCommon;
 using Xunit;
 
 namespace SelsaRo.AIF.MOM.Tests
 {
+    /// <summary>
+    /// An API adapter as the host keeps it in the call context: its business facade is a Calc.
+    /// </summary>
+    public class CalcAdapter
+    {
+        public object GetBusinessFacade()
+        {
+            return new Calc();
+        }
+    }
+
     public class SendTests
     {
         private const string Params = "<momEndPointProtocol name=\"COMForOldApi\"><runtimeParameters>"
@@ -46,6 +59,27 @@ namespace SelsaRo.AIF.MOM.Tests
             sReply = adapter.Send(Message("x"), Params);
             Assert.Contains("<exception type=\"SelsaRo.AIF.MOM.Common.SerializeException\">", sReply);
             Assert.Contains("参数b的值", sReply);
+
+            // With the host's adapter in the call context, an inout value is written back from its
+            // place among the parameters, whatever their indexes. Mono then refuses to release a
+            // facade that is not a COM object, so the reply is read from the log.
+            string sMessage = "<momMessage><msgBody><serviceInterface><operation name=\"Add\"><parameters>"
+                + "<parameter index=\"1\" name=\"a\" type=\"System.Int32\" direction=\"in\" optional=\"false\">2</parameter>"
+                + "<parameter index=\"2\" name=\"b\" type=\"System.Double\" direction=\"inout\" optional=\"false\">3.5</parameter>"
+                + "<parameter index=\"3\" name=\"c\" type=\"System.String\" direction=\"in\" optional=\"false\">x</parameter>"
+                + "<parameter type=\"System.Double\" direction=\"retval\" byRef=\"false\" />"
+                + "</parameters></operation></serviceInterface></msgBody></momMessage>";
+            MomCallContext.Instance.EnvContext.SetContext("BizAPIAdapter", new CalcAdapter());
+            try
+            {
+                Assert.Throws<ArgumentException>(() => adapter.Send(sMessage, Params));
+            }
+            finally
+            {
+                MomCallContext.Instance.EnvContext.SetContext("BizAPIAdapter", null);
+            }
+            Assert.Contains("optional=\"false\">3.5</parameter><parameter type=\"System.Double\" direction=\"retval\" byRef=\"false\">5.5</parameter>",
+                File.ReadAllText(Path.Combine(RegistryHelper.MOMInstallDir, "UFMOMCF/MOMTrans/MOMStandardProtocols/Log/MSCOMProtocol.log")));
         }
 
         [Fact]
