@@ -69,6 +69,8 @@ namespace SelsaRo.AIF.MOM.Tests
                 + "<parameter index=\"3\" name=\"c\" type=\"System.String\" direction=\"in\" optional=\"false\">x</parameter>"
                 + "<parameter type=\"System.Double\" direction=\"retval\" byRef=\"false\" />"
                 + "</parameters></operation></serviceInterface></msgBody></momMessage>";
+            string sLog = Path.Combine(RegistryHelper.MOMInstallDir, "UFMOMCF/MOMTrans/MOMStandardProtocols/Log/MSCOMProtocol.log");
+            File.Delete(sLog);
             MomCallContext.Instance.EnvContext.SetContext("BizAPIAdapter", new CalcAdapter());
             try
             {
@@ -79,7 +81,7 @@ namespace SelsaRo.AIF.MOM.Tests
                 MomCallContext.Instance.EnvContext.SetContext("BizAPIAdapter", null);
             }
             Assert.Contains("optional=\"false\">3.5</parameter><parameter type=\"System.Double\" direction=\"retval\" byRef=\"false\">5.5</parameter>",
-                File.ReadAllText(Path.Combine(RegistryHelper.MOMInstallDir, "UFMOMCF/MOMTrans/MOMStandardProtocols/Log/MSCOMProtocol.log")));
+                File.ReadAllText(sLog));
         }
 
         [Fact]
