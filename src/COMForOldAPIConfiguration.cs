@@ -139,9 +139,9 @@ namespace SelsaRo.AIF.MOM.MOMProtocol
             XmlDocument document = new XmlDocument();
             // Needs ESBSDL to hold well-formed XML. LoadXml throws on a malformed string.
             document.LoadXml(this.ESBSDL);
-            string str = " <?xml version=\"1.0\" encoding=\"utf-8\" ?>\r\n";
-            Common.FormatXmlString(document.DocumentElement, ref str, "");
-            frm.sMsgSchema = str;
+            string sMsgSchema = " <?xml version=\"1.0\" encoding=\"utf-8\" ?>\r\n";
+            Common.FormatXmlString(document.DocumentElement, ref sMsgSchema, "");
+            frm.sMsgSchema = sMsgSchema;
             frm.bReadOnly = true;
             frm.ShowDialog();
         }
@@ -200,22 +200,22 @@ namespace SelsaRo.AIF.MOM.MOMProtocol
                     this.bSucceed = false;
                     this.classTypes.Clear();
                     Interop.TLI.TLIApplication application = new Interop.TLI.TLIApplication();
-                    Interop.TLI.TypeLibInfo info = application.TypeLibInfoFromFile(filePath);
+                    Interop.TLI.TypeLibInfo libInfo = application.TypeLibInfoFromFile(filePath);
                     // The ProgID box is overwritten only when a different type library is loaded,
                     // so a class-qualified ProgID survives reopening the same DLL.
-                    if (this.TypeLibName != info.Name)
+                    if (this.TypeLibName != libInfo.Name)
                     {
-                        this.TypeLibName = info.Name;
+                        this.TypeLibName = libInfo.Name;
                         this.txtProgID.Text = this.TypeLibName;
                     }
-                    foreach (Interop.TLI.TypeInfo info2 in info.TypeInfos)
+                    foreach (Interop.TLI.TypeInfo typeInfo in libInfo.TypeInfos)
                     {
                         // Types whose names start with "_" or contain "__v" are left out of the
                         // class list.
-                        if (!info2.Name.StartsWith("_") && (info2.Name.IndexOf("__v") < 0))
+                        if (!typeInfo.Name.StartsWith("_") && (typeInfo.Name.IndexOf("__v") < 0))
                         {
-                            this.cmbClass.Items.Add(info2.Name);
-                            this.classTypes.Add(info2.Name, info2);
+                            this.cmbClass.Items.Add(typeInfo.Name);
+                            this.classTypes.Add(typeInfo.Name, typeInfo);
                         }
                     }
                 }
@@ -239,14 +239,14 @@ namespace SelsaRo.AIF.MOM.MOMProtocol
         {
             try
             {
-                Interop.TLI.TypeInfo info = null;
+                Interop.TLI.TypeInfo classInfo = null;
                 string key = this.cmbClass.Text.Trim();
                 // A cached TypeInfo avoids reopening the DLL. The file is read again only when the
                 // class was typed, or was restored on load without a drop-down.
                 if (this.classTypes.ContainsKey(key))
                 {
                     this.bSucceed = false;
-                    info = this.classTypes[key] as Interop.TLI.TypeInfo;
+                    classInfo = this.classTypes[key] as Interop.TLI.TypeInfo;
                 }
                 else
                 {
@@ -258,20 +258,20 @@ namespace SelsaRo.AIF.MOM.MOMProtocol
                     }
                     this.bSucceed = false;
                     Interop.TLI.TLIApplication application = new Interop.TLI.TLIApplication();
-                    Interop.TLI.TypeLibInfo info2 = application.TypeLibInfoFromFile(filePath);
-                    this.TypeLibName = info2.Name;
-                    foreach (Interop.TLI.TypeInfo info3 in info2.TypeInfos)
+                    Interop.TLI.TypeLibInfo libInfo = application.TypeLibInfoFromFile(filePath);
+                    this.TypeLibName = libInfo.Name;
+                    foreach (Interop.TLI.TypeInfo typeInfo in libInfo.TypeInfos)
                     {
-                        if (!info3.Name.StartsWith("_") && (info3.Name.IndexOf("__v") < 0))
+                        if (!typeInfo.Name.StartsWith("_") && (typeInfo.Name.IndexOf("__v") < 0))
                         {
-                            if (info3.Name == key)
+                            if (typeInfo.Name == key)
                             {
-                                info = info3;
+                                classInfo = typeInfo;
                                 break;
                             }
                         }
                     }
-                    if (info == null)
+                    if (classInfo == null)
                     {
                         MessageBox.Show(string.Format("不存在类{0}", key));
                         return;
@@ -279,22 +279,22 @@ namespace SelsaRo.AIF.MOM.MOMProtocol
                 }
                 this.cmbMethod.Items.Clear();
                 this.methodInfos.Clear();
-                Interop.TLI.InterfaceInfo info4 = info.DefaultInterface;
-                foreach (Interop.TLI.MemberInfo info5 in info4.Members)
+                Interop.TLI.InterfaceInfo interfaceInfo = classInfo.DefaultInterface;
+                foreach (Interop.TLI.MemberInfo member in interfaceInfo.Members)
                 {
                     // Only callable functions of the default interface are offered. The IUnknown
                     // and IDispatch plumbing methods are excluded, so only the class's own methods
                     // remain.
-                    if (((info5.InvokeKind == Interop.TLI.InvokeKinds.INVOKE_FUNC) && (info5.Name != "QueryInterface")) && (((info5.Name != "AddRef") && (info5.Name != "Release")) && ((info5.Name != "GetTypeInfoCount") && (info5.Name != "GetTypeInfo"))))
+                    if (((member.InvokeKind == Interop.TLI.InvokeKinds.INVOKE_FUNC) && (member.Name != "QueryInterface")) && (((member.Name != "AddRef") && (member.Name != "Release")) && ((member.Name != "GetTypeInfoCount") && (member.Name != "GetTypeInfo"))))
                     {
-                        if ((info5.Name != "GetIDsOfNames") && (info5.Name != "Invoke"))
+                        if ((member.Name != "GetIDsOfNames") && (member.Name != "Invoke"))
                         {
-                            ComMethodInfo info6 = new ComMethodInfo();
-                            info6.MethodName = info5.Name;
-                            info6.MemberInfo = info5;
+                            ComMethodInfo item = new ComMethodInfo();
+                            item.MethodName = member.Name;
+                            item.MemberInfo = member;
                             // The combo holds ComMethodInfo objects, so ConstructESBSDL can take
                             // the MemberInfo straight from SelectedItem.
-                            this.cmbMethod.Items.Add(info6);
+                            this.cmbMethod.Items.Add(item);
                         }
                     }
                 }
@@ -318,14 +318,14 @@ namespace SelsaRo.AIF.MOM.MOMProtocol
             }
             else
             {
-                Interop.TLI.TypeInfo info = null;
+                Interop.TLI.TypeInfo classInfo = null;
                 string key = this.cmbClass.Text.Trim();
                 this.ClassName = key;
                 // Same lookup order as cmbMethod_DropDown: the cache first, then a fresh read of
                 // the DLL by class name.
                 if (this.classTypes.ContainsKey(key))
                 {
-                    info = this.classTypes[key] as Interop.TLI.TypeInfo;
+                    classInfo = this.classTypes[key] as Interop.TLI.TypeInfo;
                 }
                 else if (this.txtAsmPath.Text.Trim() != "")
                 {
@@ -336,15 +336,15 @@ namespace SelsaRo.AIF.MOM.MOMProtocol
                         return;
                     }
                     Interop.TLI.TLIApplication application = new Interop.TLI.TLIApplication();
-                    Interop.TLI.TypeLibInfo info2 = application.TypeLibInfoFromFile(filePath);
-                    this.TypeLibName = info2.Name;
-                    foreach (Interop.TLI.TypeInfo info3 in info2.TypeInfos)
+                    Interop.TLI.TypeLibInfo libInfo = application.TypeLibInfoFromFile(filePath);
+                    this.TypeLibName = libInfo.Name;
+                    foreach (Interop.TLI.TypeInfo typeInfo in libInfo.TypeInfos)
                     {
-                        if (!info3.Name.StartsWith("_") && (info3.Name.IndexOf("__v") < 0))
+                        if (!typeInfo.Name.StartsWith("_") && (typeInfo.Name.IndexOf("__v") < 0))
                         {
-                            if (info3.Name == key)
+                            if (typeInfo.Name == key)
                             {
-                                info = info3;
+                                classInfo = typeInfo;
                                 // When the class is resolved from the file, the ProgID is rebuilt
                                 // as library.class.
                                 this.sProgID = this.TypeLibName + "." + key;
@@ -352,7 +352,7 @@ namespace SelsaRo.AIF.MOM.MOMProtocol
                             }
                         }
                     }
-                    if (info == null)
+                    if (classInfo == null)
                     {
                         MessageBox.Show(string.Format("不存在类{0}", key));
                         return;
@@ -366,81 +366,80 @@ namespace SelsaRo.AIF.MOM.MOMProtocol
                 string sOldESBSDL = this.ESBSDL;
                 try
                 {
-                    Interop.TLI.MemberInfo info4 = null;
+                    Interop.TLI.MemberInfo method = null;
                     // A selected item means the user picked from the drop-down. Otherwise the name
                     // was typed or restored, so it is matched by name against the default
                     // interface, with the same exclusions used for the list.
                     if (this.cmbMethod.SelectedItem != null)
                     {
                         ComMethodInfo selectedItem = this.cmbMethod.SelectedItem as ComMethodInfo;
-                        info4 = selectedItem.MemberInfo;
+                        method = selectedItem.MemberInfo;
                     }
                     else
                     {
-                        string str2 = this.cmbMethod.Text.Trim();
-                        Interop.TLI.InterfaceInfo info6 = info.DefaultInterface;
-                        foreach (Interop.TLI.MemberInfo info7 in info6.Members)
+                        string sMethodName = this.cmbMethod.Text.Trim();
+                        Interop.TLI.InterfaceInfo interfaceInfo = classInfo.DefaultInterface;
+                        foreach (Interop.TLI.MemberInfo member in interfaceInfo.Members)
                         {
-                            if ((((info7.InvokeKind == Interop.TLI.InvokeKinds.INVOKE_FUNC) && (info7.Name != "QueryInterface")) && (((info7.Name != "AddRef") && (info7.Name != "Release")) && ((info7.Name != "GetTypeInfoCount") && (info7.Name != "GetTypeInfo")))) && (((info7.Name != "GetIDsOfNames") && (info7.Name != "Invoke")) && (info7.Name == str2)))
+                            if ((((member.InvokeKind == Interop.TLI.InvokeKinds.INVOKE_FUNC) && (member.Name != "QueryInterface")) && (((member.Name != "AddRef") && (member.Name != "Release")) && ((member.Name != "GetTypeInfoCount") && (member.Name != "GetTypeInfo")))) && (((member.Name != "GetIDsOfNames") && (member.Name != "Invoke")) && (member.Name == sMethodName)))
                             {
-                                info4 = info7;
-                                this.MethodName = str2;
+                                method = member;
+                                this.MethodName = sMethodName;
                                 break;
                             }
                         }
-                        if (info4 == null)
+                        if (method == null)
                         {
-                            MessageBox.Show(string.Format("类{0}不存在方法{1}", key, str2));
+                            MessageBox.Show(string.Format("类{0}不存在方法{1}", key, sMethodName));
                             return;
                         }
                     }
                     // Parameter index counts from 0 in declaration order. For a method (a, b) the
                     // entries are index 0 and 1, followed by one unindexed retval entry.
-                    this.ESBSDL = "<?xml version=\"1.0\" encoding=\"utf-8\" ?><serviceInterface><operation name=\"" + info4.Name + "\" ><parameters>";
-                    int num = 0;
-                    foreach (Interop.TLI.ParameterInfo info8 in info4.Parameters)
+                    this.ESBSDL = "<?xml version=\"1.0\" encoding=\"utf-8\" ?><serviceInterface><operation name=\"" + method.Name + "\" ><parameters>";
+                    int index = 0;
+                    foreach (Interop.TLI.ParameterInfo paramInfo in method.Parameters)
                     {
-                        string str3 = "in";
-                        string str4 = "false";
-                        string str9 = "false";
-                        if (info8.Optional)
+                        string sDirection = "in";
+                        string sByRef = "false";
+                        string sOptional = "false";
+                        if (paramInfo.Optional)
                         {
-                            str9 = "true";
+                            sOptional = "true";
                         }
                         // Only parameters whose flags are exactly in plus out become "inout". Any
                         // other flag combination, including out alone, is written as "in" with
                         // byRef false.
-                        if (info8.Flags == (Interop.TLI.ParamFlags.PARAMFLAG_FIN | Interop.TLI.ParamFlags.PARAMFLAG_FOUT))
+                        if (paramInfo.Flags == (Interop.TLI.ParamFlags.PARAMFLAG_FIN | Interop.TLI.ParamFlags.PARAMFLAG_FOUT))
                         {
-                            str3 = "inout";
-                            string str5 = "";
+                            sDirection = "inout";
+                            string sType = "";
                             // An inout parameter whose type cannot be converted is still written,
                             // with type "Unknown" and byRef true, instead of aborting generation.
                             try
                             {
-                                Interop.TLI.TypeInfo varTypeInfo = info8.VarTypeInfo;
-                                str5 = ComTypeConvertUtility.GetManagedParameter(this.TypeLibName, info8.VarTypeInfo, ref str4);
+                                sType = ComTypeConvertUtility.GetManagedParameter(this.TypeLibName, paramInfo.VarTypeInfo, ref sByRef);
                             }
                             catch
                             {
-                                str4 = "true";
-                                str5 = "Unknown";
+                                sByRef = "true";
+                                sType = "Unknown";
                             }
-                            this.ESBSDL = this.ESBSDL + "<parameter index=\"" + num.ToString() + "\" name=\"" + info8.Name + "\" type=\"" + str5 + "\" direction=\"" + str3 + "\" optional=\"" + str9 + "\" byRef=\"" + str4 + "\" uapMetaType=\"\" uapMetaID=\"\" isBoHead=\"false\" isBoBody=\"false\" />";
+                            this.ESBSDL = this.ESBSDL + "<parameter index=\"" + index.ToString() + "\" name=\"" + paramInfo.Name + "\" type=\"" + sType + "\" direction=\"" + sDirection + "\" optional=\"" + sOptional + "\" byRef=\"" + sByRef + "\" uapMetaType=\"\" uapMetaID=\"\" isBoHead=\"false\" isBoBody=\"false\" />";
                         }
                         else
                         {
                             // No catch here: a conversion failure on an ordinary parameter or on
                             // the return type reaches the outer catch, which restores the
                             // description that stood before generation.
-                            string str6 = ComTypeConvertUtility.GetManagedParameter(this.TypeLibName, info8.VarTypeInfo, ref str4);
-                            this.ESBSDL = this.ESBSDL + "<parameter index=\"" + num.ToString() + "\" name=\"" + info8.Name + "\" type=\"" + str6 + "\" direction=\"" + str3 + "\" optional=\"" + str9 + "\" byRef=\"false\" uapMetaType=\"\" uapMetaID=\"\" isBoHead=\"false\" isBoBody=\"false\" />";
+                            string sType = ComTypeConvertUtility.GetManagedParameter(this.TypeLibName, paramInfo.VarTypeInfo, ref sByRef);
+                            this.ESBSDL = this.ESBSDL + "<parameter index=\"" + index.ToString() + "\" name=\"" + paramInfo.Name + "\" type=\"" + sType + "\" direction=\"" + sDirection + "\" optional=\"" + sOptional + "\" byRef=\"false\" uapMetaType=\"\" uapMetaID=\"\" isBoHead=\"false\" isBoBody=\"false\" />";
                         }
-                        num++;
+                        index++;
                     }
-                    string str7 = "false";
-                    string str8 = ComTypeConvertUtility.GetManagedParameter(this.TypeLibName, info4.ReturnType, ref str7);
-                    this.ESBSDL = this.ESBSDL + "<parameter type=\"" + str8 + "\" direction=\"retval\" byRef=\"" + str7 + "\" uapMetaType=\"\" uapMetaID=\"\" isBoHead=\"false\" isBoBody=\"false\" />";
+                    string sRetByRef = "false";
+                    string sRetType = ComTypeConvertUtility.GetManagedParameter(this.TypeLibName, method.ReturnType, ref sRetByRef);
+                    this.ESBSDL = this.ESBSDL + "<parameter type=\"" + sRetType + "\" direction=\"retval\" byRef=\"" + sRetByRef + "\" uapMetaType=\"\" uapMetaID=\"\" isBoHead=\"false\" isBoBody=\"false\" />";
                     this.ESBSDL = this.ESBSDL + "</parameters></operation></serviceInterface>";
                     MessageBox.Show("自动生成成功.");
                 }
@@ -469,10 +468,10 @@ namespace SelsaRo.AIF.MOM.MOMProtocol
                     // Restores the class from a stored ProgID by taking the last dot-separated
                     // part, e.g. "MathLib.Calc" gives "Calc". A ProgID without a dot leaves the
                     // class box unchanged.
-                    string[] strArray = this.sProgID.Split(new char[] { '.' });
-                    if (strArray.Length > 1)
+                    string[] split = this.sProgID.Split(new char[] { '.' });
+                    if (split.Length > 1)
                     {
-                        this.cmbClass.Text = strArray[strArray.Length - 1];
+                        this.cmbClass.Text = split[split.Length - 1];
                     }
                 }
             }
