@@ -22,7 +22,7 @@ namespace SelsaRo.AIF.MOM.MOMProtocol
         private Button butCancel;
         private Button butEdit;
         private Button butOk;
-        private Button button1;
+        private Button butView;
         private ComboBox cmbClass;
         private ComboBox cmbMethod;
         private IContainer components;
@@ -57,7 +57,7 @@ namespace SelsaRo.AIF.MOM.MOMProtocol
         public string sProgID = "";
         public string MethodName = "";
         public string TypeLibName = "";
-        private Button txtAdaCtxEdit;
+        private Button butAdaCtxEdit;
         private TextBox txtAdapterProgID;
         private TextBox txtAsmPath;
         private TextBox txtProgID;
@@ -126,7 +126,7 @@ namespace SelsaRo.AIF.MOM.MOMProtocol
             }
         }
 
-        private void button1_Click(object sender, EventArgs e)
+        private void butView_Click(object sender, EventArgs e)
         {
             // Like OK, view needs an interface that has been generated or edited.
             if ((this.ESBSDL == null) || (this.ESBSDL.Length == 0))
@@ -451,7 +451,7 @@ namespace SelsaRo.AIF.MOM.MOMProtocol
             }
         }
 
-        private void DotNetAssemblyForRPCConfiguration_Load(object sender, EventArgs e)
+        private void COMForOldAPIConfiguration_Load(object sender, EventArgs e)
         {
             this.txtProgID.Text = this.sProgID;
             this.txtAsmPath.Text = this.AssemblyPath;
@@ -508,14 +508,14 @@ namespace SelsaRo.AIF.MOM.MOMProtocol
             this.cmbMethod = new System.Windows.Forms.ComboBox();
             this.butEdit = new System.Windows.Forms.Button();
             this.groupBox1 = new System.Windows.Forms.GroupBox();
-            this.button1 = new System.Windows.Forms.Button();
+            this.butView = new System.Windows.Forms.Button();
             this.butAutoGenerate = new System.Windows.Forms.Button();
             this.label4 = new System.Windows.Forms.Label();
             this.txtProgID = new System.Windows.Forms.TextBox();
             this.groupBox2 = new System.Windows.Forms.GroupBox();
             this.groupBox3 = new System.Windows.Forms.GroupBox();
             this.groupBox4 = new System.Windows.Forms.GroupBox();
-            this.txtAdaCtxEdit = new System.Windows.Forms.Button();
+            this.butAdaCtxEdit = new System.Windows.Forms.Button();
             this.txtAdapterProgID = new System.Windows.Forms.TextBox();
             this.label5 = new System.Windows.Forms.Label();
             this.groupBox1.SuspendLayout();
@@ -578,7 +578,7 @@ namespace SelsaRo.AIF.MOM.MOMProtocol
             this.butEdit.TabIndex = 0x12;
             this.butEdit.Text = "编辑";
             this.butEdit.Click += new System.EventHandler(this.butEdit_Click);
-            this.groupBox1.Controls.Add(this.button1);
+            this.groupBox1.Controls.Add(this.butView);
             this.groupBox1.Controls.Add(this.butAutoGenerate);
             this.groupBox1.Controls.Add(this.butEdit);
             this.groupBox1.Location = new System.Drawing.Point(0x10, 0xa8);
@@ -587,13 +587,13 @@ namespace SelsaRo.AIF.MOM.MOMProtocol
             this.groupBox1.TabIndex = 0x13;
             this.groupBox1.TabStop = false;
             this.groupBox1.Text = "方法定义";
-            this.button1.Location = new System.Drawing.Point(0x15f, 0x1b);
-            this.button1.Name = "button1";
-            this.button1.Size = new System.Drawing.Size(0x3d, 0x19);
-            this.button1.TabIndex = 0x13;
-            this.button1.Text = "查看";
-            this.button1.UseVisualStyleBackColor = true;
-            this.button1.Click += new System.EventHandler(this.button1_Click);
+            this.butView.Location = new System.Drawing.Point(0x15f, 0x1b);
+            this.butView.Name = "butView";
+            this.butView.Size = new System.Drawing.Size(0x3d, 0x19);
+            this.butView.TabIndex = 0x13;
+            this.butView.Text = "查看";
+            this.butView.UseVisualStyleBackColor = true;
+            this.butView.Click += new System.EventHandler(this.butView_Click);
             this.butAutoGenerate.Location = new System.Drawing.Point(0xa8, 0x1b);
             this.butAutoGenerate.Name = "butAutoGenerate";
             this.butAutoGenerate.Size = new System.Drawing.Size(0x4c, 0x19);
@@ -635,20 +635,20 @@ namespace SelsaRo.AIF.MOM.MOMProtocol
             this.groupBox3.TabIndex = 0x16;
             this.groupBox3.TabStop = false;
             this.groupBox3.Text = "API适配器注册";
-            this.groupBox4.Controls.Add(this.txtAdaCtxEdit);
+            this.groupBox4.Controls.Add(this.butAdaCtxEdit);
             this.groupBox4.Location = new System.Drawing.Point(15, 0x42);
             this.groupBox4.Name = "groupBox4";
             this.groupBox4.Size = new System.Drawing.Size(0x1b1, 0x42);
             this.groupBox4.TabIndex = 2;
             this.groupBox4.TabStop = false;
             this.groupBox4.Text = "适配器上下文定义";
-            this.txtAdaCtxEdit.Location = new System.Drawing.Point(0x160, 30);
-            this.txtAdaCtxEdit.Name = "txtAdaCtxEdit";
-            this.txtAdaCtxEdit.Size = new System.Drawing.Size(0x3d, 0x17);
-            this.txtAdaCtxEdit.TabIndex = 0;
-            this.txtAdaCtxEdit.Text = "编辑";
-            this.txtAdaCtxEdit.UseVisualStyleBackColor = true;
-            this.txtAdaCtxEdit.Click += new System.EventHandler(this.txtAdaCtxEdit_Click);
+            this.butAdaCtxEdit.Location = new System.Drawing.Point(0x160, 30);
+            this.butAdaCtxEdit.Name = "butAdaCtxEdit";
+            this.butAdaCtxEdit.Size = new System.Drawing.Size(0x3d, 0x17);
+            this.butAdaCtxEdit.TabIndex = 0;
+            this.butAdaCtxEdit.Text = "编辑";
+            this.butAdaCtxEdit.UseVisualStyleBackColor = true;
+            this.butAdaCtxEdit.Click += new System.EventHandler(this.butAdaCtxEdit_Click);
             this.txtAdapterProgID.Location = new System.Drawing.Point(0x75, 0x20);
             this.txtAdapterProgID.Name = "txtAdapterProgID";
             this.txtAdapterProgID.Size = new System.Drawing.Size(0x145, 0x15);
@@ -671,7 +671,7 @@ namespace SelsaRo.AIF.MOM.MOMProtocol
             base.Name = "COMForOldAPIConfiguration";
             base.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
             this.Text = "COMForOldAPI配置器";
-            base.Load += new System.EventHandler(this.DotNetAssemblyForRPCConfiguration_Load);
+            base.Load += new System.EventHandler(this.COMForOldAPIConfiguration_Load);
             this.groupBox1.ResumeLayout(false);
             this.groupBox2.ResumeLayout(false);
             this.groupBox2.PerformLayout();
@@ -707,7 +707,7 @@ namespace SelsaRo.AIF.MOM.MOMProtocol
             return true;
         }
 
-        private void txtAdaCtxEdit_Click(object sender, EventArgs e)
+        private void butAdaCtxEdit_Click(object sender, EventArgs e)
         {
             APIAdaCtxEdit edit = new APIAdaCtxEdit();
             edit.APIAdapterContext = this.APIAdapterContext;

@@ -70,7 +70,7 @@ namespace SelsaRo.AIF.MOM.Tests
         {
             COMAdapterForOldAPI adapter = new COMAdapterForOldAPI();
             string sParams = Dialogs.Run(adapter.Configure,
-                f => Dialogs.Click(f, "button1"),
+                f => Dialogs.Click(f, "butView"),
                 Dialogs.Message("接口定义不完整."),
                 f => Dialogs.Set(f, "txtAsmPath", Dll),
                 f => Dialogs.Set(f, "cmbClass", "Calc"),
@@ -141,7 +141,7 @@ namespace SelsaRo.AIF.MOM.Tests
             adapter.ESBSDL = "<serviceInterface><operation name=\"Add\"><parameters><parameter index=\"0\">a&amp;</parameter></parameters></operation></serviceInterface>";
             string sShown = null;
             Dialogs.Run(() => adapter.Modify(Params("Add")),
-                f => Dialogs.Click(f, "button1"),
+                f => Dialogs.Click(f, "butView"),
                 f => sShown = f.Controls.Find("txtMsgSchema", true)[0].Text);
             Assert.Equal(" <?xml version=\"1.0\" encoding=\"utf-8\" ?>\r\n<serviceInterface>\r\n  <operation name=\"Add\">\r\n    <parameters>\r\n"
                 + "      <parameter index=\"0\">a&amp;</parameter>\r\n    </parameters>\r\n  </operation>\r\n</serviceInterface>\r\n", sShown);
