@@ -262,15 +262,14 @@ namespace SelsaRo.AIF.MOM.MOMProtocol
                     paramsArray = null;
                 }
                 bool bChangedRetVal = false;
-                object oTemp = null;
+                object oRetVal = null;
 
                 ParameterModifier[] parammodifiers = null;
                 if (InAndOutParams.Count > 0)
                 {
                     ParameterModifier modifier = new ParameterModifier(paramsCount);
-                    foreach (object o in InAndOutParams)
+                    foreach (RPCParameter rpcparam in InAndOutParams)
                     {
-                        RPCParameter rpcparam = o as RPCParameter;
                         modifier[sortedparameters.IndexOfKey(rpcparam.Index)] = true;
                     }
                     parammodifiers = new ParameterModifier[] { modifier };
@@ -294,7 +293,7 @@ namespace SelsaRo.AIF.MOM.MOMProtocol
                     else
                     {
                         bChangedRetVal = true;
-                        oTemp = sAdapterType.InvokeMember(sMethodName, BindingFlags.InvokeMethod, null, oResObject,
+                        oRetVal = sAdapterType.InvokeMember(sMethodName, BindingFlags.InvokeMethod, null, oResObject,
                                                        paramsArray, parammodifiers, CultureInfo.CurrentCulture, null);
                     }
                     COMForOldAPICommon.Log.WriteDebug("调自动服务结束");
@@ -317,19 +316,18 @@ namespace SelsaRo.AIF.MOM.MOMProtocol
 
                 if (InAndOutParams.Count > 0)
                 {
-                    foreach (object o in InAndOutParams)
+                    foreach (RPCParameter rpcparam in InAndOutParams)
                     {
-                        RPCParameter rpcparam = o as RPCParameter;
                         sRpcReq += rpcparam.ConstructureResponse(paramsArray[sortedparameters.IndexOfKey(rpcparam.Index)]);
                     }
                 }
                 if (bChangedRetVal)
                 {
-                    sRpcReq += retvalParam.ConstructureResponse(oTemp);
+                    sRpcReq += retvalParam.ConstructureResponse(oRetVal);
                 }
                 else
                 {
-                    sRpcReq += retvalParam.ConstructureResponse(oTemp);
+                    sRpcReq += retvalParam.ConstructureResponse(oRetVal);
                 }
                 #endregion
                 sRpcReq += "</parameters></operation></serviceInterface>";
