@@ -48,14 +48,13 @@ namespace SelsaRo.AIF.MOM.MOMProtocol
             {
                 if (__cfgDom == null)
                 {
-                    string sCfgPath = __sCfgPath;
                     lock (commonLock)
                     {
                         // 加载成功才保存：其他线程不会取到未加载的文档，文件缺失或无效时返回null，下次再加载
                         try
                         {
                             XmlDocument cfgDom = new System.Xml.XmlDocument();
-                            cfgDom.Load(sCfgPath);
+                            cfgDom.Load(__sCfgPath);
                             __cfgDom = cfgDom;
                         }
                         catch { }
@@ -73,8 +72,7 @@ namespace SelsaRo.AIF.MOM.MOMProtocol
                 {
                     lock (commonLock)
                     {
-                        string sCfgPath = __sCfgPath;
-                        __log = new LogService(sCfgPath, __sAppID);
+                        __log = new LogService(__sCfgPath, __sAppID);
                     }
                 }
                 return __log;
